@@ -15,3 +15,7 @@ CREATE TABLE Tools (Nr INT PRIMARY KEY);
 CREATE TABLE machines (Nr INT PRIMARY KEY, Name VARCHAR(50), TRelation INT, DisableToolLists BIT DEFAULT 0);
 CREATE TABLE MatClasses (Nr INT PRIMARY KEY, DMC VARCHAR(50));
 CREATE TABLE Materials (Nr INT PRIMARY KEY, MatClassNr INT, Description VARCHAR(100), Quality VARCHAR(50), Norm VARCHAR(50));
+
+CREATE TABLE ActionTypes (Nr INT PRIMARY KEY);
+CREATE TABLE RoleActionAccounts (Nr INTEGER PRIMARY KEY, ActionTypeNr INT);
+INSERT INTO LangMessages (Nr, Text) VALUES (186, 'There is no record to reload.');
