@@ -11,6 +11,11 @@ namespace GalviDex.Base
     {
         private static WTLanguage instance;
 
+        /// <summary>
+        /// When set, Translate also gives the translated controls their caption as tooltip.
+        /// </summary>
+        public ToolTip _tooltip;
+
         public static WTLanguage GetDefaultInstance()
         {
             if (instance == null)
@@ -54,7 +59,11 @@ namespace GalviDex.Base
         public void Translate(string app, string formName, Control ctrl)
         {
             if ((ctrl.Tag as string) == "/T")
+            {
                 ctrl.Text = GetCaptionSafe(app, formName, ctrl.Name, ctrl.Text);
+                if (_tooltip != null)
+                    _tooltip.SetToolTip(ctrl, ctrl.Text);
+            }
             foreach (Control child in ctrl.Controls)
                 Translate(app, formName, child);
         }

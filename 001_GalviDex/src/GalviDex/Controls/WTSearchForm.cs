@@ -334,7 +334,7 @@ namespace GalviDex.Controls {
             // btnPrint
             // 
             this.btnPrint.Anchor = System.Windows.Forms.AnchorStyles.Bottom;
-            this.btnPrint.Image = GalviDex.Base.img24x24.btnPrint;
+            this.btnPrint.Image = GalviDex.ZendaVia.img24x24.btnPrint;
             this.btnPrint.ImageAlign = System.Drawing.ContentAlignment.TopLeft;
             this.btnPrint.Location = new System.Drawing.Point(230, 365);
             this.btnPrint.Name = "btnPrint";
