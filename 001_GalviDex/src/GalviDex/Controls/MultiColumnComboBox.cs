@@ -1,0 +1,6 @@
+using System.Windows.Forms;
+
+namespace GalviDex.Controls {
+    public class MultiColumnComboBox : ComboBox {
+    }
+}
