@@ -211,7 +211,7 @@ namespace WTMakeList {
 				fileName = fileName.Replace("\"", string.Empty).Trim();
 				if (File.Exists(fileName))
 				{
-					modmain.import(Strings.UCase(fileName));
+					modmain.import(fileName);
 				}
 				else
 				{

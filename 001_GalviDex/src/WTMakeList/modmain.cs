@@ -529,7 +529,13 @@ namespace WTMakeList
                                                         Environment.Exit(Environment.ExitCode);
                                                 }
                                                 else
+                                                {
+                                                    // A refused list leaves the form cancelled,
+                                                    // as in the dialog branches above.
                                                     MainForm.btnOK_Click(MainForm.btnOK, new EventArgs());
+                                                    if (MainForm.DialogResult == DialogResult.Cancel)
+                                                        Environment.Exit(Environment.ExitCode);
+                                                }
 
                                                 // Looked up after the form handler, which is
                                                 // expected to have created or found the list; new
@@ -664,7 +670,7 @@ namespace WTMakeList
             // Exportieren Hook starten
             if (!string.IsNullOrEmpty(ExecCmd) && File.Exists(ExecCmd))
             {
-                var psi = new ProcessStartInfo("\"" + ExecCmd + "\"", ToolListNr.ToString());
+                var psi = new ProcessStartInfo(ExecCmd, ToolListNr.ToString());
                 psi.CreateNoWindow = true;
                 psi.WindowStyle = ProcessWindowStyle.Hidden;
                 Process.Start(psi);
@@ -812,7 +818,7 @@ namespace WTMakeList
                     if (GetSetting(line, "ExecCmd", ref ExecCmd))
                     {
                         // Quotes are removed so paths written with quotes can be checked by
-                        // File.Exists and quoted again when started.
+                        // File.Exists and started.
                         ExecCmd = ExecCmd.Replace("\"", string.Empty).Trim();
                         if (!string.IsNullOrEmpty(ExecCmd) && !File.Exists(ExecCmd))
                         {
