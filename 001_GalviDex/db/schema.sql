@@ -19,3 +19,16 @@ CREATE TABLE Materials (Nr INT PRIMARY KEY, MatClassNr INT, Description VARCHAR(
 CREATE TABLE ActionTypes (Nr INT PRIMARY KEY);
 CREATE TABLE RoleActionAccounts (Nr INTEGER PRIMARY KEY, ActionTypeNr INT);
 INSERT INTO LangMessages (Nr, Text) VALUES (186, 'There is no record to reload.');
+CREATE TABLE Parts (ID INTEGER PRIMARY KEY, Nr BIGINT, Descript VARCHAR(100), ZMin FLOAT, MID VARCHAR(50), Adapt VARCHAR(50),
+    UID VARCHAR(50), UNr INT, Cutter BIT, UMDate DATETIME, USign VARCHAR(50), OwnerNr SMALLINT, MeasurePoint BIT,
+    SpinArc FLOAT, SpinDir SMALLINT, NeckDia FLOAT, UseLength FLOAT, InfoLink1 VARCHAR(255), InfoLink2 VARCHAR(255),
+    InfoLink3 VARCHAR(255), WearPart BIT, PackageSize SMALLINT, IsUnique BIT, YInfluence FLOAT, ArcInfluenceX SMALLINT,
+    ArcInfluenceZ SMALLINT, MasksSubNr SMALLINT, InfoLink VARCHAR(255), UClass INT, GroupID INT, PartPicID INT);
+CREATE TABLE PartRevisions (Nr INTEGER PRIMARY KEY, PartID INT);
+CREATE TABLE Sites (Nr INT PRIMARY KEY, Name VARCHAR(50));
+CREATE TABLE SiteParts (Nr INTEGER PRIMARY KEY, SiteNr INT, PartID INT, Stock SMALLINT, Available SMALLINT, Preferred BIT,
+    PSUsed BIT);
+CREATE TABLE Accounts (Nr INT PRIMARY KEY, SiteNr INT);
+CREATE TABLE Commissions (Nr INT PRIMARY KEY);
+CREATE TABLE Actions (Nr INTEGER PRIMARY KEY, ActionTypeNr INT, State INT, PartID INT, AccountNrFrom INT, AccountNrTo INT,
+    Value INT, Debit INT, CommissionNr INT);
