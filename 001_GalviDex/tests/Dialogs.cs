@@ -6,7 +6,7 @@ using System.Windows.Forms;
 
 /// <summary>
 /// Answers the forms that open while a test runs: a message box is closed and its text kept,
-/// any other visible form is handed to the given answer.
+/// the visible form opened last is handed to the given answer.
 /// </summary>
 public sealed class Dialogs : IDisposable
 {
@@ -17,7 +17,8 @@ public sealed class Dialogs : IDisposable
     {
         timer.Tick += (s, e) =>
         {
-            foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Visible).ToList())
+            List<Form> open = Application.OpenForms.Cast<Form>().Where(f => f.Visible).ToList();
+            foreach (Form f in open.ToList())
             {
                 // Mono's message box draws its text and keeps it in this field.
                 FieldInfo text = f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
@@ -25,9 +26,16 @@ public sealed class Dialogs : IDisposable
                 {
                     Messages.Add((string)text.GetValue(f));
                     f.Close();
+                    open.Clear();
                 }
-                else if (answer != null)
-                    answer(f);
+            }
+            // Only the form opened last is answered: the ones below it wait for it. The answer
+            // runs from the message loop, as the timer does not tick again while a dialog that
+            // its Tick handler opened is open.
+            if (open.Count > 0 && answer != null)
+            {
+                Form top = open.Last();
+                top.BeginInvoke(new Action(() => { if (top.Visible) answer(top); }));
             }
         };
         timer.Start();
