@@ -1,6 +1,4 @@
 using System.Linq;
-using System.Reflection;
-using System.Windows.Forms;
 using GalviDex.Base;
 using Xunit;
 
@@ -52,23 +50,12 @@ public class RoleActionAccountTests
     public void ReloadWithNothingRememberedShowsMessage186()
     {
         Db();
-        string shown = null;
-        var timer = new Timer { Interval = 100 };
-        timer.Tick += (s, e) =>
-        {
-            foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
-            {
-                // Mono's message box draws its text; it keeps it in this field.
-                shown = (string)f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f);
-                f.Close();
-            }
-        };
-        timer.Start();
         var account = new WTRoleActionAccount();
-        account.Load();
-        timer.Dispose();
-
-        Assert.Equal("There is no record to reload.", shown);
+        using (var d = new Dialogs())
+        {
+            account.Load();
+            Assert.Equal("There is no record to reload.", d.Messages.Single());
+        }
         Assert.False(account.Loaded());
     }
 }
