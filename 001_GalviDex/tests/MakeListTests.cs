@@ -14,9 +14,11 @@ public class MakeListTests
 {
     const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Static;
 
-    const string Tls = "*------- LanriNor MakeList File --------\nFileVersion:\"2.0\"\nToolListsIdent:\"P100\"\n"
+    // As WTMastercamInterface's CreateWTToolList writes it, with machine and material added.
+    const string Tls = "*------- LanriNor MakeList File --------\nFileVersion:\"2.0\"\n*\tLanriNor tool list\nToolListsIdent:\"P100\"\n"
         + "ToolListsDescript:\"Shaft\"\nToolListsNCP:\"P100.nc\"\nMachineNr:\"1\"\nMaterialNorm:\"Norm\"\nMaterialNormValue:\"1.0038\"\n"
-        + "Tools:\n100;1;5;11;12;0;1.5;3;1;first\n200;1;;21;22\n999;1;7\nabc\n";
+        + "*------- LanriNor tool assemblies -------\n* Ident; Ver; T; D; H; R; Operating Time\n"
+        + "Tools:\n100; 1; 5; 11; 12; 0; 1.5; 3; 1;first\n200;1;;21;22\n999;1;7\nabc\n";
 
     static string Db(string rights = "'Lists_W'), (1, 'Lists_ND'", params string[] sql)
     {
