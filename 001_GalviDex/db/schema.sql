@@ -32,3 +32,4 @@ CREATE TABLE Accounts (Nr INT PRIMARY KEY, SiteNr INT);
 CREATE TABLE Commissions (Nr INT PRIMARY KEY);
 CREATE TABLE Actions (Nr INTEGER PRIMARY KEY, ActionTypeNr INT, State INT, PartID INT, AccountNrFrom INT, AccountNrTo INT,
     Value INT, Debit INT, CommissionNr INT);
+INSERT INTO LangCaptions (App, Form, Control, Text) VALUES ('WTML', 'MaterialForm', 'btnOK', 'OK'), ('WTML', 'MaterialForm', 'btnEsc', 'Cancel');
