@@ -11,7 +11,7 @@ public class ControlsTests
     public class Src
     {
         public string Name { get; set; }
-        public int Number { get; set; }
+        public float Number { get; set; }
         public bool Active { get; set; }
         public int Kind { get; set; }
         public short State { get; set; }
@@ -36,7 +36,7 @@ public class ControlsTests
     [Fact]
     public void BindBindsEachControlByItsKindAndLogsABadFieldName()
     {
-        var src = new Src { Number = 42, Active = true, Kind = 2, State = 1, Comp = "c" };
+        var src = new Src { Number = 1.5f, Active = true, Kind = 2, State = 1, Comp = "c" };
         using (var form = new Form())
         {
             var name = Add(form, new TextBox { MaxLength = 50 });
@@ -55,7 +55,7 @@ public class ControlsTests
                 new BindingFormat { Ctrl = name, FieldName = "Name", Default = "none" },
                 new BindingFormat { Ctrl = bad, FieldName = "Nope" },
                 new BindingFormat { Ctrl = pic, FieldName = "Comp" },
-                new BindingFormat { Ctrl = number, FieldName = "Number", Format = "D5", MaxLength = 10 },
+                new BindingFormat { Ctrl = number, FieldName = "Number", Format = "0.00", MaxLength = 10 },
                 new BindingFormat { Ctrl = check, FieldName = "Active" },
                 new BindingFormat { Ctrl = cb, FieldName = "Kind" },
                 new BindingFormat { Ctrl = wtcb, FieldName = "Kind" },
@@ -77,9 +77,7 @@ public class ControlsTests
             Assert.Empty(pic.DataBindings);
             Assert.Equal("none", name.Text);
             Assert.Equal(50, name.MaxLength);
-            Assert.Equal("42", number.Text);
-            // Mono's Binding drops formattingEnabled in this constructor, so the format is only carried.
-            Assert.Equal("D5", number.DataBindings[0].FormatString);
+            Assert.Equal("1.50", number.Text);
             Assert.Equal(10, number.MaxLength);
             Assert.True(check.Checked);
             Assert.Equal(2, cb.SelectedValue);
@@ -103,6 +101,12 @@ public class ControlsTests
 
             list.UnBind();
             Assert.All(list.ToArray().GetControls(), c => Assert.Empty(c.DataBindings));
+            name.Text = "N3";
+            var other = new Src { Name = "other", Number = 2f };
+            list.Bind(other);
+            Assert.Equal("N2", src.Name);
+            Assert.Equal(1.5f, src.Number);
+            Assert.Equal("2.00", number.Text);
         }
     }
 
@@ -168,11 +172,14 @@ public class ControlsTests
         {
             var tb = Add(form, new WTTextBox());
             var list = new BindingFormatsList { new BindingFormat { Ctrl = tb, FieldName = "Name" } };
-            list.Bind(new Src { Name = "bound" });
+            form.Show();
+            var src = new Src { Name = "bound" };
+            list.Bind(src);
             Assert.Equal(BorderStyle.FixedSingle, tb.BorderStyle);
             Assert.Equal("bound", tb.Text);
             list.UnBind();
             Assert.Equal("", tb.Text);
+            Assert.Equal("bound", src.Name);
         }
     }
 

@@ -153,6 +153,7 @@ namespace GalviDex.Base
                             bf.Default,   // nullValue (DataSourceNullValue muß auch beim Schreiben gesetzt werden)
                             bf.Format
                             );
+                        binding.FormattingEnabled = true; // Mono's constructor drops formattingEnabled
                         bf.Ctrl.DataBindings.Add(binding);
                         // 32767 is the TextBox default MaxLength, so only a different value is
                         // applied.
@@ -170,6 +171,7 @@ namespace GalviDex.Base
                             bf.Default,   // nullValue (DataSourceNullValue muß auch beim Schreiben gesetzt werden)
                             bf.Format
                             );
+                        binding.FormattingEnabled = true; // Mono's constructor drops formattingEnabled
                         bf.Ctrl.DataBindings.Add(binding);
                     }
                     // Controls that know their field name get it set here, in addition to the
@@ -199,6 +201,9 @@ namespace GalviDex.Base
         {
             foreach (BindingFormat bf in this)
             {
+                // Mono's Clear leaves the bindings attached; Never stops them writing to the old source.
+                foreach (Binding b in bf.Ctrl.DataBindings)
+                    b.DataSourceUpdateMode = DataSourceUpdateMode.Never;
                 bf.Ctrl.DataBindings.Clear();
             }
         }
