@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Runtime.InteropServices;
 using Microsoft.Win32;
 
 namespace WTMastercamInterface.Example
@@ -10,16 +9,11 @@ namespace WTMastercamInterface.Example
     /// </summary>
     static class Program
     {
-        [DllImport("libc")]
-        static extern int symlink(string target, string linkPath);
-
         [STAThread]
         static void Main(string[] args)
         {
             string folder = System.IO.Path.GetFullPath(args[0]).TrimEnd('/');
             Registry.SetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\Microsoft\Windows\CurrentVersion\App Paths\OBRETIX-Mastercam-Interface-X9.exe", "Path", folder);
-            // Mono starts programs in the install folder named as it is, with its trailing \: a link of that name leads to the folder
-            symlink(folder, folder + @"\");
 
             string installPath;
             Console.WriteLine("GetInstallPath: " + Utils.GetInstallPath(out installPath) + " '" + installPath + "'");

@@ -170,12 +170,12 @@ namespace WTMastercamInterface
                 installPath = regVal.ToString();
                 if (!string.IsNullOrEmpty(installPath))
                 {
-                    //Make sure ends with "\"
-                    if (!installPath.EndsWith(@"\"))
+                    //Make sure ends with the platform's separator ("\" on Windows)
+                    if (!installPath.EndsWith(Path.DirectorySeparatorChar.ToString()))
                     {
                         // Callers append file names directly, so the path must end with a
                         // separator.
-                        installPath = installPath + @"\";
+                        installPath = installPath + Path.DirectorySeparatorChar;
                     }
                     //Make sure that directory exists
                     if (!Directory.Exists(installPath))

@@ -26,17 +26,12 @@ namespace WTMastercamInterface.Tests
         readonly string dir, install;
         readonly string oldPath = Registry.GetValue(@"HKEY_LOCAL_MACHINE\" + AppKey, "Path", null) as string;
 
-        [DllImport("libc")]
-        static extern int symlink(string target, string linkPath);
-
         public UtilsTests()
         {
             dir = Directory.CreateDirectory(Path.Combine(root, "Inter face")).FullName;
             SetInstallPath(dir);
-            // as GetInstallPath gives it; Mono's Process.Start changes to the working folder named so,
-            // with the trailing \, so a link of that name leads to the folder
-            install = dir + @"\";
-            symlink("Inter face", install);
+            // as GetInstallPath gives it
+            install = dir + Path.DirectorySeparatorChar;
         }
 
         public void Dispose()
