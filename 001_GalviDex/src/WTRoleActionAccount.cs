@@ -30,6 +30,7 @@ public class WTRoleActionAccount
             if (MID == null)
             {
                 WTForms.ShowErrorMessageBox(WTLanguage.GetDefaultInstance().GetMsg(186), null);
+                return false;
             }
         }
         else
@@ -38,7 +39,6 @@ public class WTRoleActionAccount
             // record.
             MID = ID;
         }
-        // Convert.ToInt32 turns a null MID into 0.
         CurrentRoleActionAccount.Nr = Convert.ToInt32(MID);
         CurrentRoleActionAccount.FillData(false);
 

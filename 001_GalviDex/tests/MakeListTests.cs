@@ -267,13 +267,13 @@ public class MakeListTests
         Db();
         string tls = "FileVersion:\"2.1\"\n[Data]\nPROGNAME=AB-CD_21\nPPOSITION=3\nPPOSITION_21=7\nDESC_21=Shaft\n[DataEnd]\nTools:\nT100;1;5\n";
         string cfg = "T-Prefix=T\nQuietMode=True\nRemoveProgNumber=True\nToolListsIdent=SUB([PROGNAME],2,'-') & \"_\" & [PPOSITION]\n"
-            + "ToolListsDescript=[DESC]\nToolListsNCP=[PROGNAME]\nToolListsOrder=SUB([PROGNAME],1,2) & [NOPE]\n";
+            + "ToolListsDescript=[DESC] & SUB([PROGNAME],4,3)\nToolListsNCP=[PROGNAME]\nToolListsOrder=SUB([PROGNAME],1,2) & [NOPE]\n";
         using (var d = new Dialogs())
         {
             Import(tls, cfg);
             Assert.Contains("'NOPE' was not found", d.Messages.Single());
         }
-        Assert.Equal(new[] { "CD_3|Shaft|AB-CD|AB|100|5" }, Rows("SELECT Ident, Descript, NCP, [Order], ToolNr, T FROM ToolLists, ToolList"));
+        Assert.Equal(new[] { "CD_3|ShaftCD|AB-CD|AB|100|5" }, Rows("SELECT Ident, Descript, NCP, [Order], ToolNr, T FROM ToolLists, ToolList"));
     }
 
     [Fact]

@@ -120,7 +120,7 @@ public class PartTests
         Assert.Null(part.GetSitePart(2));
         Assert.False(part.Preferred);
 
-        // Without an original the home site's SitePart is taken (made when missing) and moved to the site.
+        // Without an original the site's own SitePart is taken, made when missing.
         part.CreateNewSitePart(null, 2);
         Assert.Equal("2:0/0", Figures(part.SiteParts));
 
@@ -140,6 +140,10 @@ public class PartTests
         Assert.Same(replacement, part.GetSitePart(2));
         Assert.Equal("1:0/0 2:1/0 3:0/0 4:0/0", Figures(part.SiteParts));
         Assert.Equal(2, wtdp.OpenDataTable("SELECT * FROM SiteParts WHERE PartID=1;").Rows.Count);
+
+        // The home site's SitePart stays where it is when another site gets one.
+        part.CreateNewSitePart(null, 5);
+        Assert.Equal("1:0/0 2:1/0 3:0/0 4:0/0 5:0/0", Figures(part.SiteParts));
     }
 
     [Fact]
@@ -159,6 +163,11 @@ public class PartTests
         Assert.Equal("1:4/6 2:5/5", Figures(Part.GetStockValuesFromHistory(1)
             .Select(h => new SitePart(null, h.Key, 1, true) { Stock = h.Value.Stock, Available = h.Value.Available.Value })));
         Assert.Equal(new[] { 2 }, Part.GetStockValuesFromHistory(1, 2).Keys);
+
+        // A site with outgoing bookings only starts from zero.
+        WTApplication.WTDP.ExecuteNonQuery("INSERT INTO Accounts VALUES (31,3); INSERT INTO Actions (ActionTypeNr, State, PartID, AccountNrFrom, AccountNrTo, Value, Debit) VALUES (6,0,1,31,90,2,0);");
+        ActionInfo site3 = Part.GetStockValuesFromHistory(1, 3)[3];
+        Assert.Equal("-2/-2", site3.Stock + "/" + site3.Available);
     }
 
     [Fact]

@@ -590,7 +590,7 @@ namespace WTMakeList
                                                     {
                                                         // check if tool already exists
                                                         int T = Convert.ToInt32(TNrORidentNr(MachineNR, ToolN, iToolNr.ToString()));
-                                                        WTDataSet ds = WTApplication.WTDP.OpenDataset("SELECT ToolList.Nr FROM ToolList where ToolList.TooLListNr = " + ToolListNr + " and ToolList.ToolNr = " + iToolNr + " and ToolList.T = " + T + " and ToolList.Revolver = @Revolver;",
+                                                        using WTDataSet ds = WTApplication.WTDP.OpenDataset("SELECT ToolList.Nr FROM ToolList where ToolList.TooLListNr = " + ToolListNr + " and ToolList.ToolNr = " + iToolNr + " and ToolList.T = " + T + " and ToolList.Revolver = @Revolver;",
                                                                         new QueryParametersDefinition[] { new QueryParametersDefinition("@Revolver", DbType.Int32, 0, "Revolver", Convert.ToInt32(Revolver)) }, null, null);
 
                                                         // An entry with the same list, tool, T and revolver
@@ -843,6 +843,7 @@ namespace WTMakeList
                         GetSetting(line, "MaterialNorm", ref CFG_MatNorm);
                     GetSetting(line, "MaterialNormValue", ref CFG_MatNormValue);
                 }
+                FileSystem.FileClose(FN);
             }
         }
 
@@ -895,6 +896,7 @@ namespace WTMakeList
                 string line = FileSystem.LineInput(FN);
                 Messages.Add(Strings.Replace(line, @"\n", Environment.NewLine, 1, -1, CompareMethod.Binary));
             }
+            FileSystem.FileClose(FN);
         }
 
         /// <summary>
@@ -925,7 +927,7 @@ namespace WTMakeList
 
             if (normValue != null)
             {
-                var tdsMats = WTApplication.WTDP.OpenDataset("SELECT materials.* FROM materials WHERE (Materials.Nr=" + normValue + ");", null, null);
+                using var tdsMats = WTApplication.WTDP.OpenDataset("SELECT materials.* FROM materials WHERE (Materials.Nr=" + normValue + ");", null, null);
                 if (tdsMats.IsEmpty())
                     return null;
 
@@ -1344,10 +1346,9 @@ namespace WTMakeList
                 else
                 {
                     int.TryParse(param2, out param2Num);
-                    // The left side reduces to param2Num, so this branch runs only when the
-                    // requested length alone exceeds the text length.
-                    if ((param1Num - 1 + param2Num - param1Num + 1) > Var.Length)
-                        param2Num = Var.Length - param1Num - 1;
+                    // A range past the end of the text is cut at the end.
+                    if ((param1Num - 1 + param2Num) > Var.Length)
+                        param2Num = Var.Length - param1Num + 1;
                     return AddQuotes(Var.Substring(param1Num - 1, param2Num));
                 }
             }

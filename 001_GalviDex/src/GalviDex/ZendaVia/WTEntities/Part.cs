@@ -677,14 +677,14 @@ namespace GalviDex.ZendaVia.WTEntities
         }
 
         /// <summary>
-        /// With no original, the current site's existing SitePart is reused, or a new one is
+        /// With no original, the requested site's existing SitePart is reused, or a new one is
         /// created and added to SiteParts. With an original, that instance itself is prepared for
         /// copying, re-keyed to this part and marked PSUsed. int.MaxValue for siteNr means the
         /// current site.
         /// </summary>
         public SitePart CreateNewSitePart(SitePart originalSitePart = null, int siteNr = int.MaxValue)
         {
-            var sp = originalSitePart ?? GetSitePart(int.MaxValue, true);
+            var sp = originalSitePart ?? GetSitePart(siteNr, true);
             if (originalSitePart != null)
                 sp.PrepareThisForCopy();
 
@@ -832,9 +832,8 @@ namespace GalviDex.ZendaVia.WTEntities
                                                               select Convert.ToInt32(row.Field<object>("SumValue"))).Sum());
 
                 var s = stockValues[sitenr];
-                // Available is nullable, so lifted addition is used. If it is null, as for a site
-                // created just above, the result stays null rather than starting from zero.
-                s.Available = (short?)(s.Available + Convert.ToInt16((from row in dtStockFrom.AsEnumerable()
+                // Available is nullable; a site created just above starts from zero.
+                s.Available = (short?)((s.Available ?? 0) + Convert.ToInt16((from row in dtStockFrom.AsEnumerable()
                                                                      where row.Field<int>("SiteNr") == sitenr
                                                                      select Convert.ToInt32(row.Field<object>("SumValue"))).Sum()));
             }
@@ -1009,7 +1008,7 @@ namespace GalviDex.ZendaVia.WTEntities
         #region IDataBoundFunctions Members
         public WTDataBound GetWTDataBoundInstance(WTDataProvider wtdp, int keyvalue)
         {
-            return new Part(WTDP, keyvalue);
+            return new Part(wtdp, keyvalue);
         }
 
         #endregion
