@@ -122,12 +122,15 @@ namespace WTMastercamInterface
             try
             {
                 string installPath;
-                // The result is not checked here. GetInstallPath has already shown its own message
-                // on failure.
-                GetInstallPath(out installPath);
+                // GetInstallPath has already shown its own message on failure; nothing is started.
+                if (!GetInstallPath(out installPath))
+                {
+                    exitCode = 2;
+                    return false;
+                }
                 // without using the Process.Start because we want to wait for the turning tools
                 // to be passed to MC
-                Process p = new Process();
+                using Process p = new Process();
                 p.StartInfo = new ProcessStartInfo();
                 p.StartInfo.FileName = Path.Combine(installPath, exeToStart);
                 if (!string.IsNullOrEmpty(arg)) { p.StartInfo.Arguments = arg; }
@@ -261,9 +264,9 @@ namespace WTMastercamInterface
 
             if (File.Exists(path))
             {
-                // The whole file content is used as the path exactly as read, including any
-                // trailing line break or spaces.
-                return File.ReadAllText(path);
+                // The whole file content is used as the path, without surrounding line breaks
+                // or spaces.
+                return File.ReadAllText(path).Trim();
             }
             else
             {
@@ -306,7 +309,7 @@ namespace WTMastercamInterface
                     tlsFilePath = Path.Combine(outputDir, "makelist.tls");
                     // Overwrites any existing makelist.tls in the exchange folder. File.CreateText
                     // writes UTF-8 without a byte order mark.
-                    var tlsFile = File.CreateText(tlsFilePath);
+                    using var tlsFile = File.CreateText(tlsFilePath);
                     //write header
 
                     tlsFile.WriteLine(@"*------- LanriNor MakeList File --------");

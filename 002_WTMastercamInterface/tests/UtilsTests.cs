@@ -100,10 +100,10 @@ namespace WTMastercamInterface.Tests
             Assert.Empty(Answer(() => Assert.True(Utils.GetExchangePath(out path))));
             Assert.Equal(install + @"Exchange\", path);
 
-            // the AppData file names the folder of the cfg file
+            // the AppData file names the folder of the cfg file, on a line of its own
             string appData = Directory.CreateDirectory(Path.Combine(dir, "data")).FullName;
             string output = Directory.CreateDirectory(Path.Combine(dir, "out put")).FullName;
-            File.WriteAllText(Path.Combine(dir, "AppData"), appData);
+            File.WriteAllText(Path.Combine(dir, "AppData"), appData + "\r\n");
             File.WriteAllText(Path.Combine(appData, "OBRETIX-Mastercam-Interface.cfg"),
                 "[Other]\nOutputPath=/tmp\n[obretix-mastercam-interface]\n outputpath = " + output + " \n");
             Assert.Empty(Answer(() => Assert.True(Utils.GetExchangePath(out path))));
