@@ -10,7 +10,6 @@ using GalviDex.Base;
 using GalviDex.ZendaVia;
 using GalviDex.ZendaVia.WTEntities;
 using Microsoft.VisualBasic;
-using Microsoft.VisualBasic.CompilerServices;
 
 namespace WTMakeList
 {
@@ -295,7 +294,7 @@ namespace WTMakeList
             short i = 0;
             string c = "";
             var loopTo = (short)Strings.Len(s);
-            for (i = (short)1; i <= loopTo; i++)
+            for (i = 1; i <= loopTo; i++)
             {
                 string d = Strings.Mid(s, i, 1);
                 if (d == ",")
@@ -354,7 +353,6 @@ namespace WTMakeList
             int FN = 0;
             string TLSFileVersion = null;
             string line = null;
-            string buf = null;
             string ToolN = null;
             string ToolLength = null;
             string ToolRadius = null;
@@ -377,7 +375,6 @@ namespace WTMakeList
             MaterialClassNr = null;
             MaterialNr = null;
 
-            buf = Convert.ToString(DateAndTime.Today);
             FN = FileSystem.FreeFile();
             int start_pos = 0;
 
@@ -391,7 +388,7 @@ namespace WTMakeList
                 while (!FileSystem.EOF(FN))
                 {
                     line = FileSystem.LineInput(FN);
-                    if (Operators.CompareString(Strings.Left(line, 1), "*", false) == 0 | Operators.CompareString(Strings.Left(line, 1), "#", false) == 0)
+                    if (Strings.Left(line, 1) == "*" | Strings.Left(line, 1) == "#")
                     {
                         // comment line
                     }
@@ -414,7 +411,7 @@ namespace WTMakeList
                             while (!FileSystem.EOF(FN))
                             {
                                 line = FileSystem.LineInput(FN);
-                                if (Operators.CompareString(Strings.Left(line, 1), "*", false) == 0 | Operators.CompareString(Strings.Left(line, 1), "#", false) == 0)
+                                if (Strings.Left(line, 1) == "*" | Strings.Left(line, 1) == "#")
                                 {
                                     // comment line
                                 }
@@ -584,7 +581,7 @@ namespace WTMakeList
                                                     if (!int.TryParse(T_ID, out var iToolNr) ||
                                                                         WTApplication.WTDP.OpenDataset("SELECT Tools.Nr FROM Tools where Tools.Nr = " + iToolNr + ";", null, null).IsEmpty())
                                                     {
-                                                        wrongToolIDs.Add("       " + T_ID + Strings.Chr(13));
+                                                        wrongToolIDs.Add("       " + T_ID + Constants.vbCr);
                                                     }
                                                     else
                                                     {
@@ -642,9 +639,9 @@ namespace WTMakeList
                                                 if (wrongToolIDs.Count > 0)
                                                 {
                                                     if (wrongToolIDs.Count == 1)
-                                                        MsgBox(GetMessageSafe(9, GetResMessage("toolassembly")) + Strings.Chr(13).ToString() + string.Join("", wrongToolIDs.ToArray()) + GetMessageSafe(10, GetResMessage("ta_inexistent")));
+                                                        MsgBox(GetMessageSafe(9, GetResMessage("toolassembly")) + Constants.vbCr + string.Join("", wrongToolIDs.ToArray()) + GetMessageSafe(10, GetResMessage("ta_inexistent")));
                                                     else
-                                                        MsgBox(GetMessageSafe(17, GetResMessage("tools")) + Strings.Chr(13).ToString() + string.Join("", wrongToolIDs.ToArray()) + GetMessageSafe(18, GetResMessage("t's_notimported")));
+                                                        MsgBox(GetMessageSafe(17, GetResMessage("tools")) + Constants.vbCr + string.Join("", wrongToolIDs.ToArray()) + GetMessageSafe(18, GetResMessage("t's_notimported")));
                                                 }
                                                 break;
                                             }
@@ -658,14 +655,14 @@ namespace WTMakeList
                         else
                         {
                             MsgBox(GetMessageSafe(7, GetResMessage("fileversion")) + TLSFileVersion + GetMessageSafe(8, GetResMessage("tls_notsupported")));
-                            FileSystem.FileClose(new int[] { FN });
+                            FileSystem.FileClose(FN);
                             Environment.Exit(2);
                         }
                     }
                 }
             } // end if file exists
 
-            FileSystem.FileClose(new int[] { FN });
+            FileSystem.FileClose(FN);
 
             // Exportieren Hook starten
             if (!string.IsNullOrEmpty(ExecCmd) && File.Exists(ExecCmd))
@@ -751,11 +748,10 @@ namespace WTMakeList
             int i = 0;
             short j = 0;
             int q = 1;
-            var loopTo = buf.Length;
-            for (q = 1; q <= loopTo; q++)
+            for (q = 1; q <= buf.Length; q++)
             {
                 if (Strings.Mid(buf, q, 1) == ";")
-                    j = (short)(j + 1);
+                    j++;
             }
 
             if (j < count - 1)
@@ -764,13 +760,12 @@ namespace WTMakeList
 
             // A ';' is appended so the last field also ends with a separator.
             buf = buf + ";";
-            var loopTo1 = (int)count;
-            for (q = 1; q <= loopTo1; q++)
+            for (q = 1; q <= count; q++)
             {
                 i = p + 1;
                 p = Strings.InStr(p + 1, buf, ";", CompareMethod.Text);
                 if (p == 0)
-                    q = (int)count;
+                    q = count;
             }
 
             if (p > 0)
@@ -1281,8 +1276,8 @@ namespace WTMakeList
 
         private static string ReplaceWithVarValue(string str, Dictionary<string, string> VariableData)
         {
-            var ToolListsIdent = new Regex(@"\[(?<VarName>([^\]])*)\]");
-            return ToolListsIdent.Replace(str, new MatchEvaluator(ReplaceVar));
+            var reg = new Regex(@"\[(?<VarName>([^\]])*)\]");
+            return reg.Replace(str, new MatchEvaluator(ReplaceVar));
         }
 
         /// <summary>
@@ -1302,12 +1297,12 @@ namespace WTMakeList
             return AddQuotes(result);
         }
 
-        private static string ReplaceWithSubValue(string ToolListsDescript, Dictionary<string, string> VariableData)
+        private static string ReplaceWithSubValue(string str, Dictionary<string, string> VariableData)
         {
             // Runs after ReplaceWithVarValue, so the first SUB argument is already the
             // substituted, quoted variable value.
-            var ToolListsIdent = new Regex(@"(SUB\(\""(.+?)\"",(.+?),(.+?)\))");
-            return ToolListsIdent.Replace(ToolListsDescript, new MatchEvaluator(ReplaceSub));
+            var reg = new Regex(@"(SUB\(\""(.+?)\"",(.+?),(.+?)\))");
+            return reg.Replace(str, new MatchEvaluator(ReplaceSub));
         }
 
         /// <summary>
@@ -1322,8 +1317,7 @@ namespace WTMakeList
             int param1Num = 0;
             string param2 = "";
             int param2Num = 0;
-            List<string> words = null;
-            words = new List<string>();
+            var words = new List<string>();
 
             try
             {
@@ -1371,8 +1365,8 @@ namespace WTMakeList
         private static string RemoveQuotes(string str)
         {
             string res = null;
-            var ToolListsIdent = new Regex("\\\"(\\s*?)&(\\s*?)\\\"");
-            res = ToolListsIdent.Replace(str, new MatchEvaluator(ReplaceConcat));
+            var reg = new Regex("\\\"(\\s*?)&(\\s*?)\\\"");
+            res = reg.Replace(str, new MatchEvaluator(ReplaceConcat));
             if (res.StartsWith("\""))
                 res = res.Substring(1, res.Length - 1);
             if (res.EndsWith("\""))
