@@ -6,7 +6,6 @@ using Microsoft.VisualBasic;
 using GalviDex.Base;
 using GalviDex.ZendaVia;
 using GalviDex.ZendaVia.WTEntities;
-using modmain = WTMakeList.modmain;
 
 namespace WTMakeList {
 	partial class MainForm {
@@ -30,7 +29,7 @@ namespace WTMakeList {
 		/// </summary>
 		public MainForm(WTLanguage wtlang) : this()
 		{
-			wtlang.Translate("WTML", this.Name, this);
+			wtlang.Translate(modmain.WTML_APP_ID, this.Name, this);
 		}
 
 		private void btncancel_Click(object eventSender, EventArgs eventArgs)
@@ -76,10 +75,10 @@ namespace WTMakeList {
 						SecMode = 0;
 						break;
 					default: {
-						var srv = new QuestionBox(WTApplication.WTLang, modmain.MsgTitle);
-						srv.ShowDialog();
-						SecMode = srv.result;
-						srv.Dispose();
+						var questionBox = new QuestionBox(WTApplication.WTLang, modmain.MsgTitle);
+						questionBox.ShowDialog();
+						SecMode = questionBox.result;
+						questionBox.Dispose();
 						break;
 					}
 				}
@@ -100,7 +99,7 @@ namespace WTMakeList {
 					Close();
 					return;
 				}
-				if (modmain.L_ID.ToString().Length > 0) {
+				if (modmain.L_ID.Length > 0) {
 					tlist.Ident = txtident.Text;
 					tlist.GDate = DateAndTime.Now;
 					tlist.GSign = WTUserName();

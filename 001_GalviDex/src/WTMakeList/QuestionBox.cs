@@ -23,7 +23,7 @@ namespace WTMakeList
         public QuestionBox(GalviDex.Base.WTLanguage wtlang, string title) : this()
         {
             Text = title;
-            wtlang.Translate("WTML",Name,this);
+            wtlang.Translate(modmain.WTML_APP_ID,Name,this);
         }
 
         private void TranslateFromResFile()
