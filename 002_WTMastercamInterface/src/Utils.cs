@@ -100,8 +100,7 @@ namespace WTMastercamInterface
             // The result is not checked. On failure pathStr is empty, and Path.Combine then
             // returns just the file name.
             Utils.GetExchangePath(out pathStr);
-            var pathObj = Path.Combine(pathStr, mcToolDBAppName);
-            return pathObj;
+            return Path.Combine(pathStr, mcToolDBAppName);
         }
 
         public static bool MCToolDBExists()
@@ -226,7 +225,7 @@ namespace WTMastercamInterface
                 {
                     // The default is the "Exchange\" folder under the appdata path, which already
                     // ends with a separator.
-                    exchangePath = Path.Combine(Utils.AppDataPath(installDir), "Exchange\\"); ;
+                    exchangePath = Path.Combine(Utils.AppDataPath(installDir), "Exchange\\");
                 }
                 else
                 {
