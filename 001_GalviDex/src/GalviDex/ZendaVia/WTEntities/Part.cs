@@ -862,7 +862,7 @@ namespace GalviDex.ZendaVia.WTEntities
                 ? (from s in historyStockValues.Keys
                    select new SitePart(null, s, ID, true)
                    {
-                       Stock = Convert.ToInt16(historyStockValues[s].Stock),
+                       Stock = historyStockValues[s].Stock,
                        Available = Convert.ToInt16(historyStockValues[s].Available),
                    }).ToList()
                 : null;
