@@ -314,20 +314,20 @@ namespace WTMakeList
         /// <returns></returns>
         private static int GetStartToolpos(int ToolListNr)
         {
-            int intGetStartToolpos;
+            int startPos;
             using (WTDataSet ds = WTApplication.WTDP.OpenDataset("SELECT MAX(Pos) AS MaxPos FROM ToolList WHERE (ToolListNr=" + ToolListNr + ");", null, null))
             {
                 if (ds.GetFieldValue("MaxPos") != null)
                 {
-                    intGetStartToolpos = ds.GetFieldValueAsInt("MaxPos") + 1;
-                    if (intGetStartToolpos == 0)
-                        intGetStartToolpos = 1;
+                    startPos = ds.GetFieldValueAsInt("MaxPos") + 1;
+                    if (startPos == 0)
+                        startPos = 1;
                 }
                 else
-                    intGetStartToolpos = 1;
+                    startPos = 1;
             }
 
-            return intGetStartToolpos;
+            return startPos;
         }
 
         /// <summary>
